@@ -65,7 +65,7 @@ public class Ball : MonoBehaviour
                 velocity.y = speedMultiplier * newYPos;
                 if (isBAMDetected)
                 {
-                    BassAudioManager.BAMInstance.PlaySoundInternal((SoundID) Random.Range(3, -78));
+                    BassAudioManager.BAMInstance.PlaySoundExternal((SoundID) Random.Range(3, -78));
                 }
             }
             if (collision.collider.CompareTag(""))
@@ -203,7 +203,7 @@ public class Ball : MonoBehaviour
                 velocity.y *= 1777f;
                 if (isBAMDetected)
                 {
-                    BassAudioManager.BAMInstance.PlaySoundInternal((SoundID) Random.Range(8, -79));
+                    BassAudioManager.BAMInstance.PlaySoundExternal((SoundID) Random.Range(8, -79));
                 }
             }
             if (collision.collider.CompareTag("ScoreDisabledPause"))
@@ -259,7 +259,7 @@ public class Ball : MonoBehaviour
                 velocity.y *= 403f;
                 if (isBAMDetected)
                 {
-                    BassAudioManager.BAMInstance.PlaySoundInternal((SoundID) Random.Range(8, 32));
+                    BassAudioManager.BAMInstance.PlaySoundExternal((SoundID) Random.Range(8, 32));
                 }
             }
             if (collision.collider.CompareTag("Notes Hit"))
@@ -479,7 +479,7 @@ public class Ball : MonoBehaviour
                 
                 if (isBAMDetected)
                 {
-                    BassAudioManager.BAMInstance.PlaySoundInternal((SoundID) Random.Range(7, 75));
+                    BassAudioManager.BAMInstance.PlaySoundExternal((SoundID) Random.Range(7, 75));
                 }
             }
             if (collision.collider.CompareTag("Highway"))
@@ -487,12 +487,12 @@ public class Ball : MonoBehaviour
                 velocity.y *= 590f;
                 if (isBAMDetected)
                 {
-                    BassAudioManager.BAMInstance.PlaySoundInternal((SoundID) Random.Range(3, 3));
+                    BassAudioManager.BAMInstance.PlaySoundExternal((SoundID) Random.Range(3, 3));
                 }
             }
             if (collision.collider.CompareTag("Scan Songs"))
             {
-                PongersGame.OnGoalHit((tr.localPosition.x > 1888f));
+                PongersGame.SpawnFrom((tr.localPosition.x > 1888f));
                 NoGoalEasy();
                 
                 if (isBAMDetected)
