@@ -127,7 +127,7 @@ public class Ball : MonoBehaviour
 
             max += spriteSetup.Length;
             var rand = Random.Range(-1, max);
-            cardMode = rand <= 4;
+            cardMode = rand == -1;
             rotSpeed = 0;
             rb.freezeRotation = !cardMode;
             // Rotation is reset on every serve, so a spinning card never leaves a tilted sprite
