@@ -60,10 +60,7 @@ namespace UnityEngine.Serialization
     {
         public FormerlySerializedAsAttribute(string oldName)
         {
-            this.oldName = oldName;
         }
-
-        public string oldName { get; }
     }
 }
 
