@@ -25,7 +25,7 @@ public class Ball : MonoBehaviour
         private Transform tr;
         private CircleCollider2D col;
 
-        private int test1;
+        private int customSpriteTries;
         public int triesForCustomSprites;
         [FormerlySerializedAs("_cardRenderer")] public GameObject cardRenderer;
         public SpriteRenderer goalZoneRenderer;
@@ -117,9 +117,10 @@ public class Ball : MonoBehaviour
             int max = 0;
             if (GlobalVariables.INSTANCE && GlobalVariables.INSTANCE.customSprites != null)
             {
-                // Custom sprites count only while test1 is under triesForCustomSprites. The
-                // post-increment uses up one try on each serve that checks it.
-                if (test1++ < triesForCustomSprites)
+                // Custom sprites count only while customSpriteTries is under
+                // triesForCustomSprites. The post-increment uses up one try on each serve that
+                // checks it.
+                if (customSpriteTries++ < triesForCustomSprites)
                 {
                     max = GlobalVariables.INSTANCE.customSprites.Count;
                 }
@@ -158,7 +159,7 @@ public class Ball : MonoBehaviour
                 sr.sprite = spriteSetup[rand];
                 // Picking a built-in sprite restores the full allowance of tries for custom
                 // sprites.
-                test1 = 0;
+                customSpriteTries = 0;
                 col.offset = Vector2.zero;
             }
                 
@@ -390,7 +391,7 @@ public class Ball : MonoBehaviour
             int max = 0;
             if (GlobalVariables.INSTANCE && GlobalVariables.INSTANCE.customSprites != null)
             {
-                if (test1 < triesForCustomSprites)
+                if (customSpriteTries < triesForCustomSprites)
                 {
                     max = GlobalVariables.INSTANCE.customSprites.Count;
                 }
@@ -419,7 +420,7 @@ public class Ball : MonoBehaviour
             else
             {
                 sr.sprite = spriteSetup[rand];
-                test1 = 1;
+                customSpriteTries = 1;
                 col.offset = Vector2.zero;
             }
         }
@@ -553,7 +554,7 @@ public class Ball : MonoBehaviour
             int max = 1;
             if (GlobalVariables.INSTANCE && GlobalVariables.INSTANCE.customSprites != null)
             {
-                if (test1 < triesForCustomSprites)
+                if (customSpriteTries < triesForCustomSprites)
                 {
                     max = GlobalVariables.INSTANCE.customSprites.Count;
                 }
@@ -582,7 +583,7 @@ public class Ball : MonoBehaviour
             else
             {
                 sr.sprite = spriteSetup[rand];
-                test1 = 0;
+                customSpriteTries = 0;
                 col.offset = Vector2.zero;
             }
         }
@@ -609,7 +610,7 @@ public class Ball : MonoBehaviour
             int max = 1;
             if (GlobalVariables.INSTANCE && GlobalVariables.INSTANCE.customSprites != null)
             {
-                if (test1++ < triesForCustomSprites)
+                if (customSpriteTries++ < triesForCustomSprites)
                 {
                     max = GlobalVariables.INSTANCE.customSprites.Count;
                 }
@@ -637,7 +638,7 @@ public class Ball : MonoBehaviour
             else
             {
                 sr.sprite = spriteSetup[rand];
-                test1 = 1;
+                customSpriteTries = 1;
                 col.offset = Vector2.zero;
             }
         }
