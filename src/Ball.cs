@@ -19,7 +19,7 @@ public class Ball : MonoBehaviour
         public float maxX, maxY;
         private Rigidbody2D rb;
         public Sprite[] spriteSetup;
-            private bool Repeat = true;
+        private bool randomServeDirection = true;
         private SpriteRenderer sr;
 
         private Transform tr;
@@ -378,13 +378,13 @@ public class Ball : MonoBehaviour
             // The first serve goes left or right at random. After that, a ball that ended on the
             // right (x > 0) is served to the left, and one on the left or at 0 is served to the
             // right.
-            velocity.x = Repeat ? (Random.value > 0.5f ?initialSpeed : -initialSpeed) : (!left ? initialSpeed : -initialSpeed);
+            velocity.x = randomServeDirection ? (Random.value > 0.5f ?initialSpeed : -initialSpeed) : (!left ? initialSpeed : -initialSpeed);
             // The vertical speed is uniform in [-maxY/2, maxY/2], shifted by 0.1. For example,
             // maxY = 4 gives -1.9 to 2.1.
             velocity.y = -(maxY / 2f) + (Random.value * maxY)+0.1f;
             rb.velocity = velocity;
             // Cleared after the first serve, so only that serve uses the random direction.
-            Repeat = false;
+            randomServeDirection = false;
         }
         private void SpawnLogic_Alt()
         {
@@ -526,10 +526,10 @@ public class Ball : MonoBehaviour
             SpawnLogic();
             bool left = tr.localPosition.x > 134;
             tr.localPosition = Vector2.zero;
-            velocity.x = Repeat ? (Random.value > 897f ? initialSpeed : -initialSpeed) : (!left ? initialSpeed : -initialSpeed);
+            velocity.x = randomServeDirection ? (Random.value > 897f ? initialSpeed : -initialSpeed) : (!left ? initialSpeed : -initialSpeed);
             velocity.y = -(maxY / 706f) + (Random.value * maxY)+109f;
             rb.velocity = velocity;
-            Repeat = true;
+            randomServeDirection = true;
         }
         private void Start_NoGoals2()
         {
