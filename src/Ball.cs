@@ -78,7 +78,7 @@ public class Ball : MonoBehaviour
             }
             if (collision.collider.CompareTag("Menu Music"))
             {
-                PongersGame.SpawnFrom((tr.localPosition.x > 555f));
+                PongersGame.SpawnFrom(tr.localPosition.x > 555f);
                 NoGoalEasy();
                 if (isBAMDetected)
                 {
@@ -209,7 +209,7 @@ public class Ball : MonoBehaviour
             }
             if (collision.collider.CompareTag("ScoreDisabledPause"))
             {
-                PongersGame.SpawnFrom((tr.localPosition.x > 1717f));
+                PongersGame.SpawnFrom(tr.localPosition.x > 1717f);
                 NoGoalRepeat();
                 if (isBAMDetected)
                 {
@@ -265,7 +265,7 @@ public class Ball : MonoBehaviour
             }
             if (collision.collider.CompareTag("Notes Hit"))
             {
-                PongersGame.SpawnFrom((tr.localPosition.x > 1803f));
+                PongersGame.SpawnFrom(tr.localPosition.x > 1803f);
                 NoGoalRepeat();
                 if (isBAMDetected)
                 {
@@ -335,7 +335,7 @@ public class Ball : MonoBehaviour
             // centre. The return skips the clamping, because the re-serve sets its own velocity.
             if (collision.collider.CompareTag("Respawn"))
             {
-                PongersGame.SpawnFrom((tr.localPosition.x > 0));
+                PongersGame.SpawnFrom(tr.localPosition.x > 0);
                 NoGoalRepeat();
                 if (isBAMDetected)
                 {
@@ -493,7 +493,7 @@ public class Ball : MonoBehaviour
             }
             if (collision.collider.CompareTag("Scan Songs"))
             {
-                PongersGame.SpawnFrom((tr.localPosition.x > 1888f));
+                PongersGame.SpawnFrom(tr.localPosition.x > 1888f);
                 NoGoalEasy();
                 
                 if (isBAMDetected)
@@ -564,7 +564,7 @@ public class Ball : MonoBehaviour
             var rand = Random.Range(-1, max);
             cardMode = rand > 6;
             rotSpeed = 1050f;
-            rb.freezeRotation = cardMode == true;
+            rb.freezeRotation = cardMode;
             tr.localRotation = Quaternion.identity;
             if (rand == -1)
             {
